@@ -20,6 +20,7 @@ public class Fruit : MonoBehaviour
 		Holiday = 7,
 		Figglecorn = 8,
 	}
+	public enum FruitState { Parked = 0, OnBoard = 1, InFlight = 2 }
 	
 	public Fruit.Type myType;
 	public int myState;

@@ -489,3 +489,4 @@ public class Orange : MonoBehaviour
 		fruitToRespond = fruitServed.GetComponent<Fruit>();
 	}
 }
+public enum OrangeState { Talking = 0, Listening = 1 }

@@ -24,6 +24,7 @@ public class mgr_Game : MonoBehaviour {
         Results                   = 5,
         Restart                   = 6
 	}
+	public enum Messages { LevelUp = 0, Bank = 2, Board = 3, BalloonBonus = 7, HolidayBonus = 8 }
 	
     #region Variables and Properties -------------------------------
 

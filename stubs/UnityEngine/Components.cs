@@ -1,0 +1,169 @@
+// Stand-in for the Unity engine's built-in components and assets (audio, animation, rigidbody, renderer, collider, camera,
+// particles, textures, text assets): they keep their state plainly and print what the player would see or hear.
+using System.Collections.Generic;
+using UnityStub;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+
+	public sealed class AudioClip : Object
+	{
+		public float length { get; private set; }
+		public AudioClip() { }
+		public AudioClip(string name, float length) { this.name = name; this.length = length; }
+	}
+
+	public static class AudioListener
+	{
+		public static float volume = 1f;
+	}
+
+	/// <summary>isPlaying: a clip (the source's own or a one-shot) is still sounding, in real time.</summary>
+	public sealed class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public bool loop;
+		double mainEnd, shotEnd;
+
+		public bool isPlaying { get { return Engine.realTime < mainEnd || Engine.realTime < shotEnd; } }
+		public void Play()
+		{
+			if (clip == null) return;
+			Engine.Print("sound " + name + ": " + clip.name);
+			mainEnd = loop ? double.MaxValue : Engine.realTime + clip.length;
+		}
+		public void Stop() { mainEnd = shotEnd = 0; }
+		public void PlayOneShot(AudioClip shot) { PlayOneShot(shot, 1f); }
+		public void PlayOneShot(AudioClip shot, float volumeScale)
+		{
+			if (shot == null) return;
+			Engine.Print("sound " + name + ": " + shot.name);
+			shotEnd = System.Math.Max(shotEnd, Engine.realTime + shot.length);
+		}
+	}
+
+	public sealed class AnimationClip : Object
+	{
+		public float length;
+		public AnimationClip() { }
+		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+	}
+
+	public sealed class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public float speed = 1f;
+		public int layer;
+		public WrapMode wrapMode;
+		public float length { get { return clip.length; } }
+	}
+
+	public sealed class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public AnimationClip clip;
+		string playing;
+		double playEnd;
+
+		public AnimationState this[string clipName]
+		{
+			get { AnimationState s; return states.TryGetValue(clipName, out s) ? s : null; }
+		}
+		public void AddClip(AnimationClip newClip, string newName)
+		{
+			states[newName] = new AnimationState { name = newName, clip = newClip };
+			if (clip == null) clip = newClip;
+		}
+		public bool Play() { return clip != null && Play(clip.name); }
+		public bool Play(string animation)
+		{
+			AnimationState s = this[animation];
+			if (s == null) return false;
+			Engine.Print("anim " + name + ": " + animation);
+			playing = animation;
+			playEnd = s.wrapMode == WrapMode.Loop ? double.MaxValue : Engine.time + s.length / System.Math.Max(s.speed, 0.0001f);
+			return true;
+		}
+		public void Stop() { playing = null; }
+		public bool IsPlaying(string animation) { return playing == animation && Engine.time < playEnd; }
+	}
+
+	/// <summary>No physics is simulated: forces change the velocity, contacts come from the player.</summary>
+	public sealed class Rigidbody : Component
+	{
+		public bool isKinematic;
+		public float mass = 1f;
+		public Vector3 velocity;
+		public Vector3 angularVelocity;
+
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (isKinematic) return;
+			velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force : force / mass;
+		}
+		public void AddRelativeForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
+		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(force, mode); }
+		public void AddRelativeTorque(Vector3 torque) { AddRelativeTorque(torque, ForceMode.Force); }
+		public void AddRelativeTorque(float x, float y, float z, ForceMode mode) { AddRelativeTorque(new Vector3(x, y, z), mode); }
+		public void AddRelativeTorque(Vector3 torque, ForceMode mode)
+		{
+			if (isKinematic) return;
+			angularVelocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? torque : torque / mass;
+		}
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
+		{
+			Vector3 away = (transform.position - explosionPosition).normalized;
+			AddForce((away + Vector3.up * upwardsModifier * 0.01f) * explosionForce);
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool isTrigger;
+		public bool enabled = true;
+	}
+
+	public sealed class Camera : Behaviour { }
+
+	public sealed class GUITexture : Behaviour { }
+
+	public sealed class Material : Object
+	{
+		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		public int renderQueue;
+		public Material() { }
+		public Material(string name) { this.name = name; }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
+		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material material = new Material();
+		public Material sharedMaterial { get { return material; } set { material = value; } }
+	}
+
+	public sealed class ParticleEmitter : Component
+	{
+		bool emitting;
+		public bool emit
+		{
+			get { return emitting; }
+			set { if (emitting != value) Engine.Print("particles " + name + ": " + (value ? "on" : "off")); emitting = value; }
+		}
+	}
+
+	public sealed class TextAsset : Object
+	{
+		public string text { get; private set; }
+		public TextAsset(string name, string text) { this.name = name; this.text = text; }
+	}
+}
