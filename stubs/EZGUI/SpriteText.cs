@@ -6,10 +6,12 @@ public class SpriteText : MonoBehaviour {
 	// The text the scene starts with (a builder may set it without printing).
 	public string text = "";
 
-	// Setting it shows the text: every set prints `text <object>: <text>`.
+	// Setting it shows the text: a set that changes it prints `text <object>: <text>`.
 	public string Text {
 		get { return text; }
 		set {
+			if (text == (value ?? ""))
+				return;
 			text = value ?? "";
 			PrintText(name, text);
 		}

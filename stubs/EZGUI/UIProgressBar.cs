@@ -18,13 +18,13 @@ public class UIProgressBar : MonoBehaviour {
 		}
 	}
 
-	// Fill from 0 to 1. Prints `bar <object>: <0.00>` only when that shown figure changes
-	// (by 0.01 or more, or to 0 or 1), so a tween does not print every frame.
+	// Fill from 0 to 1. Prints `bar <object>: <0.0>` only when that shown figure changes,
+	// so a tween does not print every frame.
 	public float Value {
 		get { return value; }
 		set {
 			this.value = Mathf.Clamp01(value);
-			string now = this.value.ToString("0.00", CultureInfo.InvariantCulture);
+			string now = this.value.ToString("0.0", CultureInfo.InvariantCulture);
 			if (now != shown) {
 				shown = now;
 				Engine.Print("bar " + name + ": " + now);
