@@ -106,7 +106,7 @@ namespace Tests
 			Assert.Equal(1, Game.hitStreak);
 			Assert.Equal(1, Game.killCounts[0]);
 			Assert.True(p.Saw("sound Orange: vo_Orange_Wowza"));
-			Assert.True(p.Saw("bar LevelBar: 0.05"));
+			Assert.True(p.Saw("bar LevelBar: 0.1"));
 
 			string second = Served();
 			p.Do(Flick, "send " + second + " CupHit Blender_2", "hit Blender_1 " + second, "wait 0.2");
