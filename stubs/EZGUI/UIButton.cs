@@ -24,8 +24,12 @@ public abstract class UIButtonBase : MonoBehaviour {
 	}
 
 	// A tap: each delegate gets a TAP, then the wired method is sent. Nothing happens while
-	// UIManager.instance.blockInput is set.
+	// UIManager.instance.blockInput is set, or to a button that is not shown (inactive).
 	public void Tap() {
+		if (!gameObject.active) {
+			Engine.Print("tap " + name + ": not shown");
+			return;
+		}
 		if (UIManager.instance.blockInput) {
 			Engine.Print("tap " + name + ": input blocked");
 			return;
