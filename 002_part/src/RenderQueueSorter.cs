@@ -37,6 +37,7 @@ public class RenderQueueSorter : MonoBehaviour
                 }
             }
         }
+        queuesSet = true;
         
         Destroy( this );
     }
