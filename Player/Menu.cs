@@ -27,7 +27,7 @@ namespace Player
 			// Titles and their poses: 0 start (off screen), 1 splash, 2 main menu, 3 What's New and submenus.
 			GameObject poses = Go("titlePoses");
 			GameObject presents = Go("titlePresents"), kitchen = Go("titleKitchen"), carnage = Go("titleCarnage"), splat = Go("titleSplat");
-			Transform[] presentsPos = Poses("presentsPos", poses, 0, 3);
+			Transform[] presentsPos = Poses("titlePresentsPos", poses, 0, 3);
 			Transform[] kitchenPos = Poses("titleKitchenPos", poses, -0.5f, 1.6f);
 			Transform[] carnagePos = Poses("titleCarnagePos", poses, 0.5f, 1.2f);
 			Transform[] splatPos = Poses("titleSplatPos", poses, 0, 1.4f);
