@@ -145,7 +145,8 @@ namespace Tests
 			Assert.True(p.Saw("MasterConfiguration: "));
 			p.Do("tap MainMenu", "wait 1");
 			Assert.True(p.Saw("load scene Menu"));
-			Assert.Equal(1, PlayerPrefs.GetInt("pf_fromGame"));
+			Assert.True(p.Saw("panel pnl_MainMenu"));	// pf_fromGame: the menu skips its splash
+			Assert.Equal(0, PlayerPrefs.GetInt("pf_fromGame"));
 		}
 
 		// ---- the rules the jobs rest on

@@ -340,7 +340,8 @@ namespace Tests
 
 			p.Do("wait 12", "resume", "tap btn_MainMenu", "wait 1");
 			Assert.True(p.Saw("load scene Menu"));
-			Assert.Equal(1, PlayerPrefs.GetInt("pf_fromGame"));
+			Assert.True(p.Saw("panel pnl_MainMenu"));	// pf_fromGame: the menu skips its splash
+			Assert.Equal(0, PlayerPrefs.GetInt("pf_fromGame"));
 		}
 
 		[Fact]

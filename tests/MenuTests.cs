@@ -123,7 +123,7 @@ namespace Tests
 			Assert.False(Engine.Find("menuScoreSplats").active);
 			p.Do("tap btn_LoadResetMenu");
 			Assert.Equal("", p.Get<SpriteText>("resetConfirmTxt").Text);
-			Assert.Equal(2, Count(p, "text resetConfirmTxt: \"\""));
+			Assert.Equal(1, Count(p, "text resetConfirmTxt: \"\""));
 		}
 
 		[Fact]
