@@ -1,13 +1,8 @@
-// Stand-in for the EZGUI library's UIPanelManager: plain, prints and remembers the panel brought in.
+// Stand-in for the EZGUI library's UIPanelManager: plain, prints the panel brought in.
 using UnityEngine;
 using UnityStub;
 
 public class UIPanelManager : MonoBehaviour {
-	string currentPanel;
-
-	// Name of the panel last brought in (null before any).
-	public string CurrentPanel { get { return currentPanel; } }
-
 	public void BringIn(string panel) {
 		Show(panel);
 	}
@@ -17,7 +12,6 @@ public class UIPanelManager : MonoBehaviour {
 	}
 
 	void Show(string panel) {
-		currentPanel = panel;
 		Engine.Print("panel " + panel);
 	}
 }

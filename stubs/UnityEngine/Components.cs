@@ -67,8 +67,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
-		string playing;
-		double playEnd;
 
 		public AnimationState this[string clipName]
 		{
@@ -79,18 +77,12 @@ namespace UnityEngine
 			states[newName] = new AnimationState { name = newName, clip = newClip };
 			if (clip == null) clip = newClip;
 		}
-		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation)
 		{
-			AnimationState s = this[animation];
-			if (s == null) return false;
+			if (this[animation] == null) return false;
 			Engine.Print("anim " + name + ": " + animation);
-			playing = animation;
-			playEnd = s.wrapMode == WrapMode.Loop ? double.MaxValue : Engine.time + s.length / System.Math.Max(s.speed, 0.0001f);
 			return true;
 		}
-		public void Stop() { playing = null; }
-		public bool IsPlaying(string animation) { return playing == animation && Engine.time < playEnd; }
 	}
 
 	/// <summary>No physics is simulated: forces change the velocity, contacts come from the player.</summary>
@@ -101,14 +93,12 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode)
+		void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
 			velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force : force / mass;
 		}
 		public void AddRelativeForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(force, mode); }
 		public void AddRelativeTorque(Vector3 torque) { AddRelativeTorque(torque, ForceMode.Force); }
 		public void AddRelativeTorque(float x, float y, float z, ForceMode mode) { AddRelativeTorque(new Vector3(x, y, z), mode); }
 		public void AddRelativeTorque(Vector3 torque, ForceMode mode)
@@ -119,7 +109,7 @@ namespace UnityEngine
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
 		{
 			Vector3 away = (transform.position - explosionPosition).normalized;
-			AddForce((away + Vector3.up * upwardsModifier * 0.01f) * explosionForce);
+			AddForce((away + new Vector3(0, upwardsModifier * 0.01f, 0)) * explosionForce, ForceMode.Force);
 		}
 	}
 
@@ -148,7 +138,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material material = new Material();
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public sealed class ParticleEmitter : Component

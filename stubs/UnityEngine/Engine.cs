@@ -18,7 +18,6 @@ namespace UnityStub
 		public static readonly List<string> Errors = new List<string>();
 		/// <summary>Scene builders by scene name: each builds the objects the scene file would hold.</summary>
 		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-		public static string LoadedLevel { get; private set; }
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		static readonly List<Routine> routines = new List<Routine>();
@@ -63,7 +62,6 @@ namespace UnityStub
 			destroyQueue.Clear();
 			Errors.Clear();
 			pendingLevel = null;
-			LoadedLevel = null;
 			building = inFrame = false;
 			time = realTime = 0;
 			frameCount = 0;
@@ -89,7 +87,6 @@ namespace UnityStub
 			}
 			Print("load scene " + name);
 			foreach (GameObject go in roots.ToArray()) if (!go.kept) DestroyNow(go);
-			LoadedLevel = name;
 			building = true;
 			try { builder(); }
 			finally { building = false; }
@@ -291,12 +288,6 @@ namespace UnityStub
 			routines.Add(r);
 			Step(r);
 			return handle;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Routine r in routines) if (r.owner == (object)owner) r.done = true;
-			routines.RemoveAll(r => r.done);
 		}
 
 		static void StepRoutines()

@@ -100,17 +100,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
 			return null;
 		}
-		public T GetComponentInChildren<T>() where T : class
-		{
-			T[] all = GetComponentsInChildren<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
-		public T[] GetComponentsInChildren<T>() where T : class
-		{
-			List<T> found = new List<T>();
-			foreach (GameObject go in Engine.Tree(this)) foreach (Component c in go.components) if (c is T && !c.destroyed) found.Add(c as T);
-			return found.ToArray();
-		}
 		internal IEnumerable<Component> Components() { return components.ToArray(); }
 
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -140,7 +129,6 @@ namespace UnityEngine
 		{
 			Messages.Send(Engine.Tree(this), methodName, value, options);
 		}
-		public static GameObject Find(string name) { GameObject go = Engine.Find(name); return go != null && go.activeSelf ? go : null; }
 	}
 
 	public class Component : Object
@@ -162,8 +150,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T GetComponentInChildren<T>() where T : class { return go.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : class { return go.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
@@ -184,7 +170,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public class YieldInstruction { }
@@ -211,8 +196,6 @@ namespace UnityEngine
 		}
 		public Vector3 localPosition { get { return local; } set { local = value; } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
-		public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
 
 		/// <summary>Parenting keeps the world position.</summary>
 		public Transform parent

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static float time { get { return (float)Engine.time; } }
 		public static float deltaTime { get; internal set; }
 		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return (float)Engine.realTime; } }
 	}
 
 	public struct Touch
@@ -33,7 +32,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Touch[] touches { get; set; }
-		public static int touchCount { get { return touches.Length; } }
 		public static Vector3 acceleration { get; set; }
 		public static bool multiTouchEnabled { get; set; }
 	}
@@ -55,7 +53,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get; set; }
 		public static bool isEditor { get { return false; } }
 		public static NetworkReachability internetReachability { get; set; }
-		public static string loadedLevelName { get { return Engine.LoadedLevel; } }
 		public static void OpenURL(string url) { Engine.Print("open URL " + url); }
 		/// <summary>Done at the end of the frame: what is not kept goes, and the player's builder for the scene runs.</summary>
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
