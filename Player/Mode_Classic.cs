@@ -104,6 +104,7 @@ namespace Player
 			kitchen.fieldScore = Text("KitchenScore", kitchenGo);
 			kitchen.fieldScoreGO = kitchen.fieldScore.gameObject;
 			kitchen.fieldScoreTrans = kitchen.fieldScore.transform;
+			Button<UIButton>("btn_Cabinet", kitchenGo, gameGo, "CabinetTap");
 
 			// Microwave with its catch trigger, fruit holder, field score, and the flash.
 			GameObject microGo = Go("Microwave", null, 5, 2, 3);
@@ -175,6 +176,7 @@ namespace Player
 			GameObject trigger = Go("Trigger", balloonGo);
 			trigger.AddComponent<Collider>().isTrigger = true;
 			Add<BalloonTrigger>(trigger);
+			Button<UIButton>("btn_Balloon", balloonGo, balloonGo, "BalloonTap");
 			balloon.myRider = MakeFruit("Rider", "Special", balloonGo, 0, -1);
 			balloon.myRider.GetComponent<Fruit>().voBalloonEnter = new[] { "vo_Special_BalloonEnter" };
 

@@ -51,6 +51,13 @@ namespace Tests
 			Assert.True(p.Saw("text timeDisplay: 3.0"));
 			// 0 -> 0.9 over the last balloon's 6 s
 			Assert.InRange(p.Get<UIProgressBar>("lvlProgress").Value, 0.4f, 0.5f);
+			// the timer moves on to balloon 2 when balloon 1 pops, then to wave 2's first balloon
+			p.Do("hit wave1_balloon1/trigger Apple1", "wait 0.1");
+			Assert.Same(p.Get<Mode_BalloonPop_Balloon>("wave1_balloon2"), Mgr.nextActiveBalloon);
+			Assert.Equal("3.0", p.Get<SpriteText>("timeDisplay").Text);	// balloon 1's would be 2.0
+			p.Do("wait 4");
+			Assert.Same(p.Get<Mode_BalloonPop_Balloon>("wave2_balloon1"), Mgr.nextActiveBalloon);
+			Assert.Equal("5.0", p.Get<SpriteText>("timeDisplay").Text);
 		}
 
 		[Fact]
@@ -128,7 +135,7 @@ namespace Tests
 			p.Do("tap ResumeGame");
 			Assert.True(p.Saw("panel pnl_Game"));
 			Assert.Equal(2f, Time.timeScale);	// as the game sets it
-			p.Do("wait 30", "tap TwitterButton");
+			p.Do("wait 60", "tap TwitterButton");
 			Assert.True(p.Saw("panel pnl_Results"));
 			Assert.True(p.Saw("twitter login "));
 			Assert.True(p.Saw("twitter post I scored 0 playing"));

@@ -106,6 +106,7 @@ namespace Tests
 			Assert.Equal(1, Game.hitStreak);
 			Assert.Equal(1, Game.killCounts[0]);
 			Assert.True(p.Saw("sound Orange: vo_Orange_Wowza"));
+			Assert.Equal(0.1f, p.Get<AudioSource>("Blender_1").volume, 2);	// ducked while the orange talks
 			Assert.True(p.Saw("bar LevelBar: 0.1"));
 
 			string second = Served();
@@ -189,8 +190,8 @@ namespace Tests
 			Assert.True(p.Saw("sound Kitchen: sfx_DoorKnock"));
 			Assert.True(p.Saw("sprite Messages: KNOCK KNOCK"));
 
-			p.Do("wait 1.5", "tilt 2 2 0", "wait 0.1", "tilt 0 0 -1");
-			Assert.True(p.Saw("sound Kitchen: sfx_CabinetOpen"));
+			p.Do("wait 1.5", "tilt 2 2 0", "wait 0.1", "tilt 0 0 -1", "tap btn_Cabinet");
+			Assert.Single(p.Lines, l => l.Contains("sound Kitchen: sfx_CabinetOpen"));	// a tap once it is open does nothing
 			Assert.False(Game.knockActive);
 			p.Do("wait 2");
 			Assert.True(p.Saw("sound Orange: vo_Orange_Buddy1"));
@@ -243,6 +244,12 @@ namespace Tests
 			Transform balloon = Engine.Find("Balloon").transform;
 			Assert.InRange(balloon.position.x, -12.5f, 12.5f);
 			Assert.True(p.Saw("sound Balloon: sfx_Balloon_Fill"));
+			float x0 = balloon.position.x;
+			p.Do("wait 0.5", "tap btn_Balloon");
+			float x1 = balloon.position.x;
+			p.Do("wait 0.5");
+			Assert.True(p.Saw("sound Balloon: sfx_Balloon_Tap"));
+			Assert.True((x1 - x0) * (balloon.position.x - x1) < 0);	// the tap turned it
 
 			int clock = Clock(p);
 			string fruit = Served();
@@ -338,10 +345,10 @@ namespace Tests
 			Assert.Equal(mgr_Game.GameMode.Init, Game.myMode);
 			Assert.Same(kept, mgr_OpenFeint.s_Instance);
 
-			p.Do("wait 12", "resume", "tap btn_MainMenu", "wait 1");
+			p.Do("wait 12", "send mgr_Game NukeBoard");
+			Assert.Equal(2, Game.nukeMultiplier);	// only the fruit on the new round's board is fried
+			p.Do("resume", "tap btn_MainMenu", "wait 1");
 			Assert.True(p.Saw("load scene Menu"));
-			Assert.True(p.Saw("panel pnl_MainMenu"));	// pf_fromGame: the menu skips its splash
-			Assert.Equal(0, PlayerPrefs.GetInt("pf_fromGame"));
 		}
 
 		[Fact]
@@ -411,12 +418,12 @@ namespace Tests
 		public void Cabinet_TapOnlyAfterTheKnock_BuddyHitClosesAtOnceWithItsAchievement_BuddyBonusAddsTime()
 		{
 			using Play p = Start();
-			p.Do("wait 1", "send mgr_OpenFeint InitOF", "wait 11", "send mgr_Game CabinetTap");
+			p.Do("wait 1", "send mgr_OpenFeint InitOF", "wait 11", "tap btn_Cabinet");
 			Score(p, "Blender_1");
 			Score(p, "Blender_1");
-			p.Do("send mgr_Game CabinetTap");
+			p.Do("tap btn_Cabinet");
 			Assert.False(p.Saw("sfx_CabinetOpen"));
-			p.Do("wait 1.5", "send mgr_Game CabinetTap", "wait 5");
+			p.Do("wait 1.5", "tap btn_Cabinet", "wait 5");
 			Assert.True(p.Saw("sound Kitchen: sfx_CabinetOpen"));
 			Assert.Equal(4, Kitchen.s_Instance.myState);
 

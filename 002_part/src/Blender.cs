@@ -27,6 +27,13 @@ public class Blender : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Broadcast by mgr_Audio to duck the blend sound while the orange talks, as the fruit do.
+	/// </summary>
+	public void ChangeAudioLevel(float level) {
+		iTween.AudioTo(this.gameObject, level, 1, 0.5f);
+	}
+
+	/// <summary>
 	/// Sent by the fruit when its move into the blender completes.
 	/// </summary>
 	public void FruitBlended() {

@@ -86,6 +86,7 @@ public class Mode_BalloonPop_Balloon : MonoBehaviour {
 		if(isReleased && !isPopped){
 			isPopped = true;
 			balloonTimer.StopTimer();
+			HandOnHUDTimer();
 			mgr_BalloonPop.s_Instance.ScoreBalloon(GetBalloonIndex());
 			Mode_BalloonPop_Orange.s_Instance.BalloonPoppped();
 			gameObject.SetActiveRecursively(false);
@@ -94,8 +95,30 @@ public class Mode_BalloonPop_Balloon : MonoBehaviour {
 
 	private void BalloonMissed() {
 		isPopped = true;
+		HandOnHUDTimer();
 		mgr_BalloonPop.s_Instance.KillBalloon(GetBalloonIndex());
 		gameObject.SetActiveRecursively(false);
+	}
+
+	/// <summary>
+	/// Once this balloon, the one the HUD timer shows, is popped or missed, the HUD follows the
+	/// first balloon of its wave still live, else the next wave's first balloon (its timer is full).
+	/// </summary>
+	private void HandOnHUDTimer() {
+		if(mgr_BalloonPop.s_Instance.nextActiveBalloon != this){
+			return;
+		}
+		Wave[] waves = mgr_BalloonPop_Config.s_Instance.waves;
+		foreach(GameObject balloonGO in waves[myWave].balloons){
+			Mode_BalloonPop_Balloon balloon = balloonGO.GetComponent<Mode_BalloonPop_Balloon>();
+			if(!balloon.isPopped){
+				mgr_BalloonPop.s_Instance.nextActiveBalloon = balloon;
+				return;
+			}
+		}
+		if(myWave + 1 < waves.Length){
+			mgr_BalloonPop.s_Instance.nextActiveBalloon = waves[myWave + 1].balloons[0].GetComponent<Mode_BalloonPop_Balloon>();
+		}
 	}
 
 	/// <summary>

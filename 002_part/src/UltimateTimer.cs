@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Counts down from TotalTimeToRun to 0 in milliseconds of scaled time once started, so it halts
-/// while the game is paused (timeScale 0).
+/// Counts down from TotalTimeToRun to 0 in real milliseconds once started, whatever the timeScale,
+/// and halts while the game is paused (timeScale 0).
 /// </summary>
 public class UltimateTimer : MonoBehaviour {
 	// milliseconds
@@ -14,8 +14,9 @@ public class UltimateTimer : MonoBehaviour {
 	private bool isRunning;
 
 	public void Update() {
-		if(isRunning){
-			TimeLeft -= Time.deltaTime * 1000f;
+		if(isRunning && Time.timeScale > 0){
+			// deltaTime is scaled; dividing by timeScale gives the real time of the frame.
+			TimeLeft -= Time.deltaTime / Time.timeScale * 1000f;
 			if(TimeLeft <= 0){
 				TimeLeft = 0;
 				isRunning = false;

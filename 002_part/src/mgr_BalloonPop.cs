@@ -163,8 +163,9 @@ public class mgr_BalloonPop : MonoBehaviour {
 	public void Update () {
 		if(myMode == GameMode.PlayTime){
 			if(updateNextBalloonTimerHUD){
-				// nextActiveBalloon is set in Init and StartGame. It is never null in PlayTime as
-				// long as wave 0 and the current wave each have at least one balloon.
+				// nextActiveBalloon is set in Init and StartGame, and handed on by each balloon that
+				// pops or is missed. It is never null in PlayTime as long as wave 0 and the current
+				// wave each have at least one balloon.
 				timeDisplay.Text = nextActiveBalloon.balloonTimer.DisplayTimer(nextActiveBalloon.balloonTimer.TimeLeft);
 			}
 			else{

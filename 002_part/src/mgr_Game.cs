@@ -64,8 +64,8 @@ public class mgr_Game : MonoBehaviour {
 
     public delegate void NukeBoardHandler();
     /// <summary>
-    /// Static, so subscribers outlive this scene object. NukeBoard checks it for null because it
-    /// may have no subscribers.
+    /// Static, so subscribers outlive this scene object; Init clears it for each round. NukeBoard
+    /// checks it for null because it may have no subscribers.
     /// </summary>
     public static event NukeBoardHandler onNukeBoard;
 
@@ -335,6 +335,7 @@ public class mgr_Game : MonoBehaviour {
     public void Init()
     {
         myMode = GameMode.Init;
+        onNukeBoard = null;
         
         AudioListener.volume = 1;
         isGamePaused = false;
