@@ -74,7 +74,6 @@ namespace Player
 			GameObject splats = Go("menuScoreSplats", main);
 			mgr_Menu m = Add<mgr_Menu>(menuGo);
 			Add<AudioSource>(menuGo);
-			m.menuDelay = 6f;
 			m.spawnInterval = 5f;
 			m.mainMenu = panels;
 			m.blackScreen = black;
@@ -89,16 +88,8 @@ namespace Player
 			m.strawberryButton = fruitButtons[5];
 			m.figglecornButton = fruitButtons[6];
 			m.whatsNewToMainMenuButton = whatsNewBack;
-			m.YouTubeGO = Go("YouTubeGO", about);
-			m.gameCenterGO = Go("gameCenterGO", main);
-			m.whatsNewGO = whatsNew;
-			m.adBanner = Go("adBanner", main);
-			m.newsImage = Add<GUITexture>(Go("newsImage", m.adBanner));
-			m.adLaunchButton = Go("adLaunchButton", m.adBanner);
-			m.adDismissButton = Go("adDismissButton", m.adBanner);
 			m.menuOrange = menuOrange.gameObject;
 			m.loadingOrange = loadingOrange.gameObject;
-			m.orangeRestPos = menuOrange.transform.position;
 			m.titlePresents = presents;
 			m.titleKitchen = kitchen;
 			m.titleCarnage = carnage;
@@ -119,7 +110,6 @@ namespace Player
 			m.menuScoreTxt = Text("menuScoreTxt", splats);
 			m.menuLvlTxt = Text("menuLvlTxt", splats);
 			m.pnlSplash = pnlSplash;
-			m.pnlMenu = pnlMenu;
 			m.resetConfirmTxt = Text("resetConfirmTxt", reset);
 		}
 

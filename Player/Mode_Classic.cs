@@ -32,12 +32,10 @@ namespace Player
 			audioMgr.blenderParent = blenderGo;
 
 			// Fruit: each level's list under its own parent, every fruit its own object.
-			Transform[] lvlParents = new Transform[Levels + 1];
 			GameObject[][] lvlFruits = new GameObject[Levels + 1][];
 			for (int lvl = 1; lvl <= Levels; lvl++)
 			{
 				GameObject parent = Go("Level" + lvl, fruitGo, lvl * 2, 0, 0);
-				lvlParents[lvl] = parent.transform;
 				int kinds = Math.Min(lvl + 1, Tags.Length);
 				int count = kinds < 4 ? kinds * 2 : kinds;
 				lvlFruits[lvl] = new GameObject[count];
@@ -103,7 +101,6 @@ namespace Player
 			kitchen.myCam = camGo;
 			kitchen.fieldScore = Text("KitchenScore", kitchenGo);
 			kitchen.fieldScoreGO = kitchen.fieldScore.gameObject;
-			kitchen.fieldScoreTrans = kitchen.fieldScore.transform;
 			Button<UIButton>("btn_Cabinet", kitchenGo, gameGo, "CabinetTap");
 
 			// Microwave with its catch trigger, fruit holder, field score, and the flash.
@@ -166,8 +163,6 @@ namespace Player
 			balloon.middleRowXStart = new Vector2(-11, 11);
 			balloon.frontRowZPos = 0;
 			balloon.middleRowZPos = 3;
-			balloon.frontRowYRanges = new[] { new Vector2(3, 5) };
-			balloon.middleRowYRanges = new[] { new Vector2(4, 6) };
 			balloon.lvlSpeeds = new[] { 0, 1f, 1.2f, 1.4f, 1.6f, 1.8f, 2f, 2.2f };
 			balloon.lvlScores = new[] { 0, 500, 600, 700, 800, 900, 1000, 1100 };
 			GameObject bust = Prefab("BalloonBust");
@@ -239,7 +234,6 @@ namespace Player
 			micro.sfx_DoorClose = Clip("sfx_MicroDoorClose");
 			micro.fieldScore = Text("MicroScore", microGo);
 			micro.fieldScoreGO = micro.fieldScore.gameObject;
-			micro.fieldScoreTrans = micro.fieldScore.transform;
 
 			// The manager, then the lime (its Start reads the manager's options, set in the manager's Start).
 			Add<AudioSource>(gameGo);
@@ -247,7 +241,6 @@ namespace Player
 			game.gameMenu = panels;
 			game.myCam = cam;
 			game.totLevels = Levels;
-			game.progBar = bar.gameObject;
 			game.lvlProgressDisplay = bar;
 			game.lvlPointGates = new float[] { 0, 300, 450, 600, 750, 900, 1050, 1200 };
 			game.levelBonusTime = new float[] { 0, 0, 10, 10, 10, 10, 10, 10 };
@@ -255,14 +248,12 @@ namespace Player
 			game.gameTimer = timer;
 			game.timerMat = new Material("mat_Timer");
 			game.startGameTime = 100;
-			game.timeDisplay = timer.timerText;
 			game.scoreDisplay = score;
 			game.killCounts = new int[Tags.Length];
 			game.cdObj = cdGo;
 			game.cdSprite = cdSprite;
 			game.kitchen = kitchenGo;
 			game.fruitParent = fruitGo.transform;
-			game.lvlParents = lvlParents;
 			game.lvl1Fruits = lvlFruits[1];
 			game.lvl2Fruits = lvlFruits[2];
 			game.lvl3Fruits = lvlFruits[3];
@@ -277,13 +268,10 @@ namespace Player
 			game.cuttingBoard = boardGo.transform;
 			game.balloon = balloonGo;
 			game.microwave = microGo;
-			// The bottom quarter, half the screen wide, as SetInputZones makes it on a 640x960 screen.
-			game.flickZones = new[] { new Rect(160, 0, 320, 240) };
 			// Against the snapped distances (125 ... 245): a swipe of 25 px or more counts, taking at most half a second.
 			game.minSwipeDist = 125;
 			game.maxSwipeDist = 245;
 			game.maxSwipeTime = 0.5f;
-			game.pauseMenu = pause;
 			game.swipeSound = Clip("sfx_Swipe");
 			game.messages = msgGo;
 			game.messageSprite = msgSprite;

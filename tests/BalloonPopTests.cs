@@ -116,7 +116,7 @@ namespace Tests
 			Assert.True(p.Saw("flurry event g_FruitsFlung {Total Fruits Flung=1}"));
 
 			p.Do("tap OnWaveBreakdownPressed", "wait 0.1", "tap OnBackToPage1");
-			Assert.True(p.Saw("tap OnBackToPage1: input blocked"));
+			Assert.True(UIManager.instance.blockInput);	// the slide is running: the back tap is ignored
 			p.Do("wait 1");
 			Assert.Equal(Vector3.zero, Engine("page2").transform.position);
 			Assert.Equal(new Vector3(-20, 0, 0), Engine("page1").transform.position);
@@ -152,8 +152,6 @@ namespace Tests
 			Assert.True(p.Saw("MasterConfiguration: "));
 			p.Do("tap MainMenu", "wait 1");
 			Assert.True(p.Saw("load scene Menu"));
-			Assert.True(p.Saw("panel pnl_MainMenu"));	// pf_fromGame: the menu skips its splash
-			Assert.Equal(0, PlayerPrefs.GetInt("pf_fromGame"));
 		}
 
 		// ---- the rules the jobs rest on

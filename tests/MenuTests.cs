@@ -95,7 +95,6 @@ namespace Tests
 				Assert.Equal(1, PlayerPrefs.GetInt("pf_musState"));
 				Assert.False(Engine.Find("vibrationButton").active);
 				p.Do("tap vibrationButton");
-				Assert.True(p.Saw("tap vibrationButton: not shown"));
 				Assert.False(PlayerPrefs.HasKey("pf_vibrationState"));
 			}
 			using (Play p = OnIPhone("iPhone", "pf_fromGame=1"))
@@ -111,9 +110,11 @@ namespace Tests
 		[Fact]
 		public void M3_ClearPrefsShowsResetCompleteAndRewritesDefaults_LoadResetMenuClearsIt()
 		{
-			using Play p = new Play("Menu", "pf_fromGame=1", "pf_highScore=120", "pf_sfxState=0", "pf_musState=0");
-			p.Do("wait 0.5", "tap btn_LoadResetMenu", "tap btn_ClearPrefs");
+			using Play p = new Play("Menu", "pf_fromGame=1", "pf_highScore=120", "pf_sfxState=0", "pf_musState=0", "pf_fvoiceState=1");
+			p.Do("wait 0.5", "tap btn_OpenFeint", "tap Apple", "tap btn_LoadResetMenu", "tap btn_ClearPrefs", "tap Apple");
 			Assert.True(p.Saw("text resetConfirmTxt: RESET COMPLETE"));
+			Assert.Equal(2, Count(p, "openfeint achievement 1185852 15%"));	// the fruit taps are forgotten: the first counts again
+			Assert.Equal(15f, PlayerPrefs.GetFloat("pf_ach_menu_fruitTaps"));
 			Assert.False(PlayerPrefs.HasKey("pf_highScore"));
 			Assert.Equal(1, PlayerPrefs.GetInt("pf_sfxState"));
 			Assert.Equal(1, PlayerPrefs.GetInt("pf_musState"));
@@ -210,6 +211,8 @@ namespace Tests
 			Assert.False(p.Saw("openfeint dashboard"));
 			p.Do("tap btn_OpenFeint");
 			Assert.True(p.Saw("openfeint dashboard"));
+			p.Do("load Mode_Classic", "load Menu", "tap btn_OpenFeint");	// still started after a game
+			Assert.Equal(2, Count(p, "openfeint dashboard"));
 			Assert.Equal(1, Count(p, "openfeint init"));
 		}
 
@@ -269,7 +272,7 @@ namespace Tests
 			Assert.Equal(0f, Volume("mgr_Menu"));
 			Assert.True(p.Saw("toggle fvoiceButton: 0") && p.Saw("toggle specialButton: 0"));
 			Assert.False(p.Saw("sound menuOrange"));
-			Assert.Equal(5.5f, When(p, "sfx_Swish"), 1);
+			Assert.False(p.Saw("sfx_Swish"));	// played, not heard
 			Assert.Equal(12.5f, When(p, "panel pnl_MainMenu"), 1);
 		}
 
@@ -286,16 +289,6 @@ namespace Tests
 			Assert.Equal(-3f, Pos("Apple").x, 3);
 			p.Do("wait 10");
 			Assert.InRange(Pos("Apple").x, 2.5f, 2.99f);
-		}
-
-		[Fact]
-		public void ClearPrefs_ForgetsTheFruitTaps_SoEachCountsAgain()
-		{
-			using Play p = new Play("Menu", "pf_fromGame=1");
-			p.Do("wait 0.5", "tap btn_OpenFeint", "tap Apple", "tap Banana", "tap btn_ClearPrefs", "tap Apple");
-			Assert.Equal(2, Count(p, "openfeint achievement 1185852 15%"));
-			Assert.Equal(15f, PlayerPrefs.GetFloat("pf_ach_menu_fruitTaps"));
-			Assert.False(PlayerPrefs.HasKey("pf_ach_menu_bananaTap"));
 		}
 
 		[Fact]

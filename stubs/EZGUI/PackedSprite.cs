@@ -1,15 +1,10 @@
-// Stand-in for the EZGUI library's PackedSprite: plain, keeps and prints the animation the player would see.
+// Stand-in for the EZGUI library's PackedSprite: plain, prints the animation the player would see.
 using UnityEngine;
 using UnityStub;
 
 public class PackedSprite : MonoBehaviour {
 	// Animation names by index, as the scene file lists them (a builder fills it).
 	public string[] animations = new string[0];
-
-	string currentAnim = "";
-
-	// Name of the current animation, or its index when the list has no name for it; kept by StopAnim / PauseAnim.
-	public string CurrentAnim { get { return currentAnim; } }
 
 	public void PlayAnim(int index) {
 		bool named = animations != null && index >= 0 && index < animations.Length;
@@ -27,7 +22,6 @@ public class PackedSprite : MonoBehaviour {
 	}
 
 	void Play(string anim) {
-		currentAnim = anim;
 		Engine.Print("sprite " + name + ": " + anim);
 	}
 }

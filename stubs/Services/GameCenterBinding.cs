@@ -50,10 +50,4 @@ public class GameCenterManager {
 }
 
 public class GameCenterPlayer {
-	public string playerId;
-	public string alias;
-
-	public override string ToString() {
-		return alias + " (" + playerId + ")";
-	}
 }

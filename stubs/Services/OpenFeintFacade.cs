@@ -5,7 +5,8 @@ using UnityStub;
 public enum OF_Orientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
 public class OpenFeintFacade {
-	bool initialized;
+	// The plug-in's state belongs to the app, not to one facade (Services.Reset clears it).
+	static bool initialized;
 
 	public void Init(string productName, string productKey, string productSecret, string clientApplicationId, OF_Orientation orientation) {
 		initialized = true;
@@ -31,6 +32,10 @@ public class OpenFeintFacade {
 	// Prints `openfeint achievement <id> <percent>%`.
 	public void UpdateAchievement(int achievementId, float percentComplete, bool showNotification) {
 		Engine.Print("openfeint achievement " + achievementId + " " + percentComplete.ToString("0.##", CultureInfo.InvariantCulture) + "%");
+	}
+
+	internal static void Reset() {
+		initialized = false;
 	}
 
 	public void SubmitScore(string leaderboardId, int score) {

@@ -11,6 +11,7 @@ namespace UnityStub {
 			FacebookAndroidManager.Reset();
 			GameCenterBinding.Reset();
 			GameCenterManager.Reset();
+			OpenFeintFacade.Reset();
 			UIManager.instance = new UIManager();
 		}
 

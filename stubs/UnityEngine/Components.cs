@@ -11,7 +11,6 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public float length { get; private set; }
-		public AudioClip() { }
 		public AudioClip(string name, float length) { this.name = name; this.length = length; }
 	}
 
@@ -20,11 +19,22 @@ namespace UnityEngine
 		public static float volume = 1f;
 	}
 
-	/// <summary>isPlaying: a clip (the source's own or a one-shot) is still sounding, in real time.</summary>
+	/// <summary>isPlaying: a clip (the source's own or a one-shot) is still sounding, in real time. A sound is printed only
+	/// when it can be heard: the source's volume and the listener's above 0, or once the volume of a playing clip rises from 0.</summary>
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
+		float vol = 1f;
+		public float volume
+		{
+			get { return vol; }
+			set
+			{
+				bool rising = vol <= 0 && value > 0;
+				vol = value;
+				if (rising && clip != null && Engine.realTime < mainEnd) Heard(clip);
+			}
+		}
 		public float pitch = 1f;
 		public bool loop;
 		double mainEnd, shotEnd;
@@ -33,23 +43,25 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip == null) return;
-			Engine.Print("sound " + name + ": " + clip.name);
+			Heard(clip);
 			mainEnd = loop ? double.MaxValue : Engine.realTime + clip.length;
 		}
 		public void Stop() { mainEnd = shotEnd = 0; }
-		public void PlayOneShot(AudioClip shot) { PlayOneShot(shot, 1f); }
-		public void PlayOneShot(AudioClip shot, float volumeScale)
+		public void PlayOneShot(AudioClip shot)
 		{
 			if (shot == null) return;
-			Engine.Print("sound " + name + ": " + shot.name);
+			Heard(shot);
 			shotEnd = System.Math.Max(shotEnd, Engine.realTime + shot.length);
+		}
+		void Heard(AudioClip sound)
+		{
+			if (volume > 0 && AudioListener.volume > 0) Engine.Print("sound " + name + ": " + sound.name);
 		}
 	}
 
 	public sealed class AnimationClip : Object
 	{
 		public float length;
-		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 	}
 
@@ -89,27 +101,21 @@ namespace UnityEngine
 	public sealed class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public float mass = 1f;
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 
-		void AddForce(Vector3 force, ForceMode mode)
+		// A mass of 1: every force mode adds the force to the velocity.
+		void AddForce(Vector3 force)
 		{
-			if (isKinematic) return;
-			velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force : force / mass;
+			if (!isKinematic) velocity += force;
 		}
-		public void AddRelativeForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-		public void AddRelativeTorque(Vector3 torque) { AddRelativeTorque(torque, ForceMode.Force); }
-		public void AddRelativeTorque(float x, float y, float z, ForceMode mode) { AddRelativeTorque(new Vector3(x, y, z), mode); }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode)
-		{
-			if (isKinematic) return;
-			angularVelocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? torque : torque / mass;
-		}
+		public void AddRelativeForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z)); }
+		// Spin is not simulated, so a torque changes nothing.
+		public void AddRelativeTorque(Vector3 torque) { }
+		public void AddRelativeTorque(float x, float y, float z, ForceMode mode) { }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
 		{
 			Vector3 away = (transform.position - explosionPosition).normalized;
-			AddForce((away + new Vector3(0, upwardsModifier * 0.01f, 0)) * explosionForce, ForceMode.Force);
+			AddForce((away + new Vector3(0, upwardsModifier * 0.01f, 0)) * explosionForce);
 		}
 	}
 

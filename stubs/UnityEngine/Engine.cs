@@ -386,8 +386,7 @@ namespace UnityStub
 			if (type.IsInstanceOfType(value)) return value;
 			// A string parameter gets an object's name: a collider reports itself by name (CupHit, ObjectHit), the player's send names objects.
 			if (type == typeof(string) && value is UnityEngine.Object) return ((UnityEngine.Object)value).name;
-			if (value is IConvertible && (type.IsPrimitive || type.IsEnum))
-				return type.IsEnum ? Enum.ToObject(type, System.Convert.ToInt32(value)) : System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+			if (value is IConvertible && type.IsPrimitive) return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 			return value;
 		}
 	}

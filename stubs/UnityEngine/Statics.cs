@@ -223,7 +223,7 @@ namespace UnityStub
 				? UnityEngine.NetworkReachability.NotReachable : UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork;
 			UnityEngine.Random.Reseed(Env("UNITY_RANDOM_SEED", null));
 			PrefsPath = Env("UNITY_PREFS", "playerprefs.txt");
-			ResourcesPath = Env("UNITY_RESOURCES", FindResources());
+			ResourcesPath = FindResources();
 		}
 
 		static string FindResources()

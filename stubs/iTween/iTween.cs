@@ -7,8 +7,8 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	// Every ease type runs as linear easing.
-	public enum EaseType { linear, bounce, easeInOutBounce }
-	public enum LoopType { none, loop, pingPong }
+	public enum EaseType { easeInOutBounce }
+	public enum LoopType { none, pingPong }
 
 	enum Kind { Move, Rotate, Scale, Punch, Shake, Value, Audio, Fade }
 
@@ -216,7 +216,7 @@ public class iTween : MonoBehaviour
 			Send(completeTarget, onComplete, completeParams);
 			return;
 		}
-		// Loops run until Stop: pingPong turns back, loop starts again from the beginning.
+		// A pingPong loop runs until Stop, turning back at each end.
 		if (loopType == LoopType.pingPong && kind != Kind.Punch && kind != Kind.Shake)
 			Set(to, from);
 		elapsed = time > 0f ? elapsed % time : 0f;
