@@ -467,5 +467,28 @@ namespace Tests
 			Assert.False(Game.isMicroActive);
 			Assert.Equal((int)Fruit.FruitState.InFlight, p.Get<Fruit>(fruit).myState);
 		}
+
+		[Fact]
+		public void Microwave_ADoorReopenedAfterACatchStaysOpenItsOwnTwentySeconds()
+		{
+			using Play p = Start();
+			p.Do("wait 12");
+			for (int round = 0; round < 2; round++)
+			{
+				for (int i = 0; i < 3; i++)
+				{
+					string fruit = Served();
+					p.Do(Flick, "hit Blender_1 " + fruit, "hit Blender_1/NukePower " + fruit, "wait 3");
+				}
+				p.Clear();
+				p.Do("tap btn_Nuke");
+				Assert.True(p.Saw("anim Microwave: open"));
+				if (round == 0) p.Do(Flick, "hit MicroTrigger " + Served(), "wait 1.1");
+			}
+			p.Do("wait 19.5");
+			Assert.False(p.Saw("anim Microwave: close"));
+			p.Do("wait 1");
+			Assert.True(p.Saw("anim Microwave: close"));
+		}
 	}
 }

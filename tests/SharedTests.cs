@@ -19,7 +19,7 @@ namespace Tests
 		public void U1_VerySimpleXmlBuildsAndReadsNodes()
 		{
 			Assert.Equal("\t", VerySimpleXml.Indent(0));
-			Assert.Equal("\t\t\t\t", VerySimpleXml.Indent(3));
+			Assert.Equal("\t\t\t", VerySimpleXml.Indent(3));
 			Assert.Equal("\t\t<wave>", VerySimpleXml.StartNode("wave", 2));
 			Assert.Equal("</wave>", VerySimpleXml.EndNode("wave"));
 			Assert.Equal("\t</wave>", VerySimpleXml.EndNode("wave", 1));

@@ -180,8 +180,7 @@ public class Fruit : MonoBehaviour
 		myBlender = theBlender;
 		
 		iTween.MoveTo(this.gameObject, iTween.Hash("position", theTrans.position, "time", 2.0f, "oncomplete", "BlenderDone"));
-		// The rotation target is the target's position vector read as Euler angles.
-		iTween.RotateTo(this.gameObject, iTween.Hash("rotation", theTrans.position, "time", 2.0f));
+		iTween.RotateTo(this.gameObject, iTween.Hash("rotation", theTrans.eulerAngles, "time", 2.0f));
 		RecordKill();
 	}
 	

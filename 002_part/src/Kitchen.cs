@@ -288,7 +288,9 @@ public class Kitchen : MonoBehaviour
 		// mid-open.
 		ventTrigger.active = true;
 		ventOpen = true;
-		StartCoroutine( VentDelay() );
+		// An earlier opening's timeout is stopped, so it can't close this opening early.
+		StopCoroutine( "VentDelay" );
+		StartCoroutine( "VentDelay" );
 	}
 	
 	public void VentFruitCatch(GameObject fruit)

@@ -137,8 +137,10 @@ public class Microwave : MonoBehaviour
 			Orange.s_Instance.MicroOpen();
 			
 			// This countdown does not use openLength. CloseDoor checks isActive, so if a catch has
-			// already closed the door the call does nothing.
-			StartCoroutine(MicroTimeout(20.0f));	// start a countdown before the door closes again
+			// already closed the door the call does nothing. An earlier opening's countdown is
+			// stopped first, so it can't close this opening's door.
+			StopCoroutine("MicroTimeout");
+			StartCoroutine("MicroTimeout", 20.0f);	// start a countdown before the door closes again
 		}
 		
 		// An open just above has set isActive, so this only runs when the tap was refused. It

@@ -8,10 +8,9 @@ public class VerySimpleXml
 	}
 	public static string Indent(int num){
 		string indent = "\t";
-		// The tab string doubles each pass, so 1 gives 1 tab, 2 gives 2 and 3 gives 4. Zero or
-		// less gives 1.
+		// One tab a level, so 1 gives 1 tab and 3 gives 3. Zero or less gives 1.
 		for (int i = 0; i < num-1; ++i){
-			indent = indent + indent;
+			indent = indent + "\t";
 		}
 		return indent;
 	}

@@ -216,9 +216,8 @@ public class mgr_BalloonPop : MonoBehaviour {
 						
 						
 						// Rounds the scaled drag length up to a fixed set of fling strengths, so
-						// the fling distance comes in steps. Example: a raw 120 becomes 155. A
-						// value of exactly 300 matches no band and stays 300. Anything under 25 is
-						// left as it is.
+						// the fling distance comes in steps. Example: a raw 120 becomes 155. Anything
+						// under 25 is left as it is.
 						if(swipeDist >= 25f && swipeDist < 100f){
 							swipeDist = 125f;
 						}
@@ -234,7 +233,7 @@ public class mgr_BalloonPop : MonoBehaviour {
 						else if(swipeDist >= 250f && swipeDist < 300f){
 							swipeDist = 230f;
 						}
-						else if(swipeDist > 300f){
+						else if(swipeDist >= 300f){
 							swipeDist = 245f;
 						}
 						

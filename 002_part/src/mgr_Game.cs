@@ -292,7 +292,7 @@ public class mgr_Game : MonoBehaviour {
                         {
                             swipeDist = 230;
                         }
-                        else if (swipeDist > 300)
+                        else if (swipeDist >= 300)
                         {
                             swipeDist = 245;
                         }

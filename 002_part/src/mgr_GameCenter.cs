@@ -12,10 +12,10 @@ public class mgr_GameCenter : MonoBehaviour
     public SpriteText GCAliasTxt;
 
     /// <summary>
-    /// Subscribed in Start and removed in OnDisable, so the static events stop calling this object
-    /// once it is disabled.
+    /// Subscribed in OnEnable and removed in OnDisable, so the static events stop calling this
+    /// object while it is disabled.
     /// </summary>
-    void Start()
+    void OnEnable()
     {
         gcAva = GameCenterBinding.isGameCenterAvailable();
         Debug.Log("Game Center Available" + gcAva);
@@ -79,6 +79,7 @@ public class mgr_GameCenter : MonoBehaviour
     void playerLoggedOut()
     {
         Debug.Log("playerLoggedOut");
+        gcAuth = false;
     }
 
     void playerDataLoaded(List<GameCenterPlayer> players)

@@ -273,6 +273,7 @@ namespace UnityStub
 		public sealed class Routine
 		{
 			internal MonoBehaviour owner;
+			internal string name;
 			internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 			internal object wait;
 			internal double resumeAt;
@@ -280,14 +281,20 @@ namespace UnityStub
 			internal bool done;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body, string name = null)
 		{
-			Routine r = new Routine { owner = owner, startFrame = frameCount };
+			Routine r = new Routine { owner = owner, name = name, startFrame = frameCount };
 			r.stack.Push(body);
 			Coroutine handle = new Coroutine { routine = r };
 			routines.Add(r);
 			Step(r);
 			return handle;
+		}
+
+		internal static void StopCoroutine(MonoBehaviour owner, string name)
+		{
+			foreach (Routine r in routines)
+				if (r.owner == owner && r.name == name) r.done = true;
 		}
 
 		static void StepRoutines()

@@ -159,6 +159,14 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+		// By name, so StopCoroutine can find it again.
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			System.Reflection.MethodInfo m = Messages.Find(GetType(), methodName);
+			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null), methodName);
+		}
+		public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
 	}
 
 	public class YieldInstruction { }
