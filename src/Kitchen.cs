@@ -120,12 +120,12 @@ public class Kitchen : MonoBehaviour
 			
 			if (currCabinet == 0)
 			{
-				thePos = (Vector2)buddyLeftCabPos[(Random.Range(0, buddyLeftCabPos.Length))];
+				thePos = buddyLeftCabPos[(Random.Range(0, buddyLeftCabPos.Length))];
 				myAnim.Play("cabinet_il_knock");
 			}
 			else
 			{
-				thePos = (Vector2)buddyRightCabPos[(Random.Range(0, buddyRightCabPos.Length))];
+				thePos = buddyRightCabPos[(Random.Range(0, buddyRightCabPos.Length))];
 				myAnim.Play("cabinet_ir_knock");
 			}
 			
@@ -200,16 +200,16 @@ public class Kitchen : MonoBehaviour
 	{
 		if (myState == 3)
 		{
-			int i = mgr_Game.s_Instance.currLevel;
+			int theLevel = mgr_Game.s_Instance.currLevel;
 			
-			if (i == 2)
+			if (theLevel == 2)
 				iTween.MoveBy(myBuddy, iTween.Hash("y", 0.5f, "time", 0.5f, "looptype", "pingPong"));
 			
 			// voBuddyTalk must be non-empty. The clip is loaded even with voice off because
 			// BuddyComplete times its wait from its length.
-			int j = Random.Range(0, voBuddyTalk.Length);
-			string s = voBuddyTalk[j];
-			currAudioClip = (AudioClip)Resources.Load(s);
+			int talkIndex = Random.Range(0, voBuddyTalk.Length);
+			string talkClipName = voBuddyTalk[talkIndex];
+			currAudioClip = (AudioClip)Resources.Load(talkClipName);
 			if (mgr_Game.s_Instance.isVOActive == true)
 			{
 				myBuddyAnim.PlayAnim(aniBuddyTalk[mgr_Game.s_Instance.currLevel]);

@@ -544,7 +544,7 @@ public class mgr_Game : MonoBehaviour {
 
         // Example: gate 1000 and lvlScore 1250 give 1.25. The level goes up and 250 carries over
         // into the next level's score.
-        lvlProg = (float)lvlScore / lvlPointGates[currLevel];
+        lvlProg = lvlScore / lvlPointGates[currLevel];
 		if (!isLimeDeployed)
 		{
 			if (lvlProg >= limeDeployPct)
@@ -559,8 +559,8 @@ public class mgr_Game : MonoBehaviour {
         {
             UpdateProgressHUD(lvlProg);
             progRefill = true;
-            int levelCarryOver = (int)lvlPointGates[currLevel];
-            lvlScore = lvlScore - levelCarryOver;
+            int levelGate = (int)lvlPointGates[currLevel];
+            lvlScore = lvlScore - levelGate;
             NextLevel();
         }
         if (!progRefill)
@@ -819,7 +819,7 @@ public class mgr_Game : MonoBehaviour {
 
     public void ProgRefillComplete()
     {
-        lvlProg = (float)lvlScore / lvlPointGates[currLevel];
+        lvlProg = lvlScore / lvlPointGates[currLevel];
         iTween.ValueTo(gameObject, iTween.Hash("from", lvlProgressDisplay.Value, "to", lvlProg, "time", 3.0f, "onupdate", "UpdateProgressHUD"));
         progRefill = false;
         knockActive = false;
@@ -864,7 +864,7 @@ public class mgr_Game : MonoBehaviour {
                 messages.transform.localScale = new Vector3(1.75f, 1.75f, 1);
                 iTween.ShakePosition(messages, iTween.Hash("amount", new Vector3(0.3f, 0.3f, 0), "time", 3f, "oncomplete", "MessageComplete", "oncompletetarget", gameObject));
             }
-            else if (theMessage == 0)
+            else if (theMessage == (int)Messages.LevelUp)
             {
                 iTween.ScaleFrom(messages, iTween.Hash("scale", new Vector3(1, 1, 1), "time", 3f, "oncomplete", "MessageCompleteLvlUp", "oncompletetarget", gameObject));
             }
@@ -895,8 +895,8 @@ public class mgr_Game : MonoBehaviour {
         float halfScreenWidth = mgr_Settings.s_Instance.screenWidth * 0.5f;
         float inputHeight = mgr_Settings.s_Instance.screenHeight * 0.25f;
 
-        float inputWidth = halfScreenWidth - mgr_Settings.s_Instance.screenWidthHalf / 2f;
-        flickZone.x = inputWidth;
+        float inputLeft = halfScreenWidth - mgr_Settings.s_Instance.screenWidthHalf / 2f;
+        flickZone.x = inputLeft;
         flickZone.y = 0;
         flickZone.width = halfScreenWidth;
         flickZone.height = inputHeight;
@@ -995,8 +995,7 @@ public class mgr_Game : MonoBehaviour {
     #region Intra-class Methods ------------------------------------
 	public bool IsFingerInsideBounds(Vector2 touchPosition, Rect analogBounds)
 	{		
-		bool insideBounds = analogBounds.Contains(touchPosition);
-		return insideBounds;
+		return analogBounds.Contains(touchPosition);
 	}
 	
 	/// <summary>
