@@ -109,7 +109,7 @@ public class Fruit : MonoBehaviour
 	
 	public void MoveOnServingBoard()
 	{
-		myState = 1;
+		myState = (int)FruitState.OnBoard;
 		// This subscription is removed in ResetFruit. Skipping that reset would leave NukeFruit
 		// firing on later nukes.
 		mgr_Game.onNukeBoard += NukeFruit;
@@ -125,9 +125,9 @@ public class Fruit : MonoBehaviour
 		
 		// Only a fruit on the serving board can be flung, so a second swipe on a fruit already in
 		// flight does nothing.
-		if (myState == 1)
+		if (myState == (int)FruitState.OnBoard)
 		{
-			myState = 2;
+			myState = (int)FruitState.InFlight;
 			
 			// account for uneven screen width
 			if (mgr_Game.s_Instance.touchStopXPos > mgr_Settings.s_Instance.screenWidthHalf)
@@ -205,12 +205,12 @@ public class Fruit : MonoBehaviour
 		this.mySprite.PlayAnim("ani_Chop");
 	}
 	
-	public void MicroKill(Transform boardPos)
+	public void MicroKill(Transform fruitPos)
 	{
 		StopTimer();
 		this.rigidbody.isKinematic = true;
-		iTween.MoveTo(this.gameObject, boardPos.position, 1.0f);
-		iTween.RotateTo(this.gameObject, boardPos.eulerAngles, 1.0f);
+		iTween.MoveTo(this.gameObject, fruitPos.position, 1.0f);
+		iTween.RotateTo(this.gameObject, fruitPos.eulerAngles, 1.0f);
 	}
 	
 	public void NukeFruit()
@@ -220,7 +220,7 @@ public class Fruit : MonoBehaviour
 		mySprite.PlayAnim("ani_Fried");
     	// A fruit still on the serving board is not re-timed. Any other fruit gets a fresh kill
     	// timer after frying.
-    	if (myState != 1)
+    	if (myState != (int)FruitState.OnBoard)
 			StartTimer();
 		RecordKill();
 	}	
@@ -285,9 +285,9 @@ public class Fruit : MonoBehaviour
 	{
 		if (mgr_Game.s_Instance.isVOActive)
 		{
-			int i = Random.Range(0, voBalloonEnter.Length);
-			string s = voBalloonEnter[i];
-			currAudioClip = (AudioClip)Resources.Load(s);
+			int rndEnter = Random.Range(0, voBalloonEnter.Length);
+			string enterVO = voBalloonEnter[rndEnter];
+			currAudioClip = (AudioClip)Resources.Load(enterVO);
 			PlayFruitAudio();
 			// The wait is twice the clip length before the orange reacts.
 			StartCoroutine( BalloonSpeakComplete(currAudioClip.length * 2));
@@ -315,13 +315,13 @@ public class Fruit : MonoBehaviour
 		{
 			if (voWelcomeResponse.Length > 0)
 			{
-				int i = Random.Range(0, voWelcomeResponse.Length);
-				string s = voWelcomeResponse[i];
+				int rndResponse = Random.Range(0, voWelcomeResponse.Length);
+				string fruitResponse = voWelcomeResponse[rndResponse];
 				// sometimes empty strings get through.  if it's an empty string, just don't play audio
-				if (!string.IsNullOrEmpty(s))
+				if (!string.IsNullOrEmpty(fruitResponse))
 				{
 					this.audio.volume = 1f;
-					currAudioClip = (AudioClip)Resources.Load(s);
+					currAudioClip = (AudioClip)Resources.Load(fruitResponse);
 					PlayFruitAudio();
 				}
 				else
@@ -334,7 +334,7 @@ public class Fruit : MonoBehaviour
 	
 	public void BalloonDrop(int theScore)
 	{
-		myState = 2;
+		myState = (int)FruitState.InFlight;
 		
 		myScoreBasedOnLevel[mgr_Game.s_Instance.currLevel] = theScore;
 		
@@ -375,7 +375,7 @@ public class Fruit : MonoBehaviour
 		lastHit = string.Empty;
 		uniqueHits = 0;
 		this.transform.parent = myParent;
-		myState = 0;
+		myState = (int)FruitState.Parked;
 		
 		// The blender-hit achievement counts hits across flights and is only checked when the
 		// fruit resets.
