@@ -1,4 +1,4 @@
-// Balloon Pop mode (B1-B6) through the player's commands on the Mode_BalloonPop scene.
+// Balloon Pop mode through the player's commands on the Mode_BalloonPop scene.
 // With the fixed seed the config picks wave files 1_1|2_2|3_2: 2, 3 and 4 balloons (9 in all).
 // Wave 1 plays from 8.1 s: balloon 1 is released at 9.1 s and missed at 13.1 s, balloon 2 at 10.1 s / 14.1 s;
 // the game is over at 60.9 s and the results show at 67.9 s.
@@ -16,7 +16,7 @@ namespace Tests
 		static mgr_BalloonPop Mgr { get { return mgr_BalloonPop.s_Instance; } }
 
 		[Fact]
-		public void B1_ConfigBuildsWavesOfBalloonsAndStartsTheMode()
+		public void ConfigBuildsWavesOfBalloonsAndStartsTheMode()
 		{
 			using Play p = new Play("Mode_BalloonPop");
 			p.Do("wait 0.1");
@@ -35,7 +35,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void B2_WaveCountdownShowsWaveIconsTimerAndFillsTheBar()
+		public void WaveCountdownShowsWaveIconsTimerAndFillsTheBar()
 		{
 			using Play p = new Play("Mode_BalloonPop", Sound);
 			p.Do("wait 8");
@@ -61,7 +61,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void B3_FlickFlingsTheFruitAHitPopsAndAnOutlivedBalloonIsAMiss()
+		public void FlickFlingsTheFruitAHitPopsAndAnOutlivedBalloonIsAMiss()
 		{
 			using Play p = new Play("Mode_BalloonPop", Sound);
 			p.Do("wait 8.5", Flick);
@@ -72,14 +72,14 @@ namespace Tests
 			p.Do("wait 1", "hit wave1_balloon1/trigger Apple1");
 			Assert.True(p.Saw("sprite balloonIcon1: ani_Score"));
 			Assert.Equal(1, Mgr.hitCounts[0]);
-			Assert.False(Engine("wave1_balloon1").active);
+			Assert.False(Find("wave1_balloon1").active);
 			p.Do("wait 5");
 			Assert.True(p.Saw("sprite balloonIcon2: ani_Miss"));
 			Assert.Equal(1, Mgr.missCounts[0]);
 		}
 
 		[Fact]
-		public void B4_NextWaveAfterTheLastBalloonThenGameOverAndResults()
+		public void NextWaveAfterTheLastBalloonThenGameOverAndResults()
 		{
 			using Play p = new Play("Mode_BalloonPop", Sound);
 			p.Do("wait 22");
@@ -97,7 +97,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void B5_ResultsScoreBreakdownHighScoreAndPageSlide()
+		public void ResultsScoreBreakdownHighScoreAndPageSlide()
 		{
 			using Play p = new Play("Mode_BalloonPop", Sound);
 			p.Do("wait 0.1", "tap OFButton", "wait 8.4", Flick, "wait 1", "hit wave1_balloon1/trigger Apple1", "wait 60");
@@ -118,15 +118,15 @@ namespace Tests
 			p.Do("tap OnWaveBreakdownPressed", "wait 0.1", "tap OnBackToPage1");
 			Assert.True(UIManager.instance.blockInput);	// the slide is running: the back tap is ignored
 			p.Do("wait 1");
-			Assert.Equal(Vector3.zero, Engine("page2").transform.position);
-			Assert.Equal(new Vector3(-20, 0, 0), Engine("page1").transform.position);
+			Assert.Equal(Vector3.zero, Find("page2").transform.position);
+			Assert.Equal(new Vector3(-20, 0, 0), Find("page1").transform.position);
 			Assert.False(UIManager.instance.blockInput);
 			p.Do("tap OnBackToPage1", "wait 1.1");
-			Assert.Equal(Vector3.zero, Engine("page1").transform.position);
+			Assert.Equal(Vector3.zero, Find("page1").transform.position);
 		}
 
 		[Fact]
-		public void B6_ResultsButtonsAndPause()
+		public void ResultsButtonsAndPause()
 		{
 			using Play p = new Play("Mode_BalloonPop");
 			p.Do("wait 9", "resume");
@@ -154,7 +154,7 @@ namespace Tests
 			Assert.True(p.Saw("load scene Menu"));
 		}
 
-		// ---- the rules the jobs rest on
+		// ---- the rules the tests above rest on
 
 		[Fact]
 		public void OverFullAccuracyAddsTheBonusCurveAndABeatenHighScoreIsSubmitted()
@@ -228,12 +228,12 @@ namespace Tests
 				using Play p = new Play("Mode_BalloonPop");
 				p.Do("wait 0.1", "resume");
 				Assert.True(p.Saw("text prompt: TAP ABOVE TO PLAY AGAIN"));
-				Assert.False(Engine("postButtons").active);
-				Assert.False(Engine("TwitterButton").active);
+				Assert.False(Find("postButtons").active);
+				Assert.False(Find("TwitterButton").active);
 			}
 			finally { Environment.SetEnvironmentVariable("UNITY_OFFLINE", null); }
 		}
 
-		static GameObject Engine(string path) { return UnityStub.Engine.Find(path); }
+		static GameObject Find(string path) { return UnityStub.Engine.Find(path); }
 	}
 }

@@ -1,4 +1,4 @@
-// Classic mode (C1-C11 of JOBS.md) played through the player on the Mode_Classic scene, then the rules those jobs rest on.
+// Classic mode played through the player on the Mode_Classic scene, then the rules it rests on.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -50,7 +50,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C1_RoundStart_CountsDownWithTheOrangesVoice_RunsTheClock_ServesTheFirstFruit()
+		public void RoundStart_CountsDownWithTheOrangesVoice_RunsTheClock_ServesTheFirstFruit()
 		{
 			using Play p = Start();
 			p.Do("wait 11");
@@ -71,7 +71,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C2_Flick_InTheZoneFlingsAndLoadsTheNext_ShortSlowOrOutsideRefused()
+		public void Flick_InTheZoneFlingsAndLoadsTheNext_ShortSlowOrOutsideRefused()
 		{
 			using Play p = Start();
 			p.Do("wait 12", "swipe 320 50 320 60");
@@ -97,7 +97,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C3_BlenderScoring_ScoreStreakBarAndOrange_BankShotAfterACupHit()
+		public void BlenderScoring_ScoreStreakBarAndOrange_BankShotAfterACupHit()
 		{
 			using Play p = Start();
 			p.Do("wait 13.5");
@@ -122,7 +122,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C4_CuttingBoard_PlacedChoppedScored_HalvesAndPlacedAgain()
+		public void CuttingBoard_PlacedChoppedScored_HalvesAndPlacedAgain()
 		{
 			using Play p = Start();
 			p.Do("wait 12");
@@ -148,7 +148,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C5_LevelUp_Text_BonusTime_NextFruit_Achievement_Blenders_KitchenTalk_Theme()
+		public void LevelUp_Text_BonusTime_NextFruit_Achievement_Blenders_KitchenTalk_Theme()
 		{
 			using Play p = Start();
 			p.Do("wait 1", "send mgr_OpenFeint InitOF", "wait 11");
@@ -180,7 +180,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C6_Cabinet_KnockAtHalfProgress_ShakeOpens_BuddyTalks_ThenCloses()
+		public void Cabinet_KnockAtHalfProgress_ShakeOpens_BuddyTalks_ThenCloses()
 		{
 			using Play p = Start();
 			p.Do("wait 12");
@@ -209,7 +209,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C7_Vent_TenHitsOpenIt_CatchScoresFourTimes_Achievement_HolidaySwap()
+		public void Vent_TenHitsOpenIt_CatchScoresFourTimes_Achievement_HolidaySwap()
 		{
 			using Play p = Start();
 			p.Do("wait 1", "send mgr_OpenFeint InitOF", "wait 11");
@@ -237,7 +237,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C8_Balloon_Flies_AHitDropsTheRider_AddsFiveSeconds_CountsAPop()
+		public void Balloon_Flies_AHitDropsTheRider_AddsFiveSeconds_CountsAPop()
 		{
 			using Play p = Start();
 			p.Do("wait 12", "send mgr_Game StartBalloon", "wait 1");
@@ -268,7 +268,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C9_LimeAndMicrowave_ChargeOpenCatchCookFlash_FriedFruitMultiplyTheNuke()
+		public void LimeAndMicrowave_ChargeOpenCatchCookFlash_FriedFruitMultiplyTheNuke()
 		{
 			using Play p = Start();
 			p.Do("wait 12", "tap btn_Nuke");
@@ -320,7 +320,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C10_PauseOnResume_ResumeRestartAndMainMenu()
+		public void PauseOnResume_ResumeRestartAndMainMenu()
 		{
 			using Play p = Start();
 			p.Do("resume");
@@ -352,7 +352,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C11_TimerEnd_GameOverThenResults_HighScoreSavedForTheMenu()
+		public void TimerEnd_GameOverThenResults_HighScoreSavedForTheMenu()
 		{
 			using Play p = Start();
 			p.Do("wait 12");
@@ -378,7 +378,7 @@ namespace Tests
 			Assert.False(p.Saw("panel pnl_Pause"));
 		}
 
-		// ---------------------------------------------------------------- rules the jobs rest on
+		// ---------------------------------------------------------------- rules the tests above rest on
 
 		[Fact]
 		public void Timer_GameOverWaitsForAFruitStillInPlay_AndInputIsIgnoredOnceExpired()

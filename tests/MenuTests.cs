@@ -1,4 +1,4 @@
-// The Menu scene's jobs (M1-M11 of JOBS.md), each played through the player's commands, then a few of the rules they rest on.
+// The Menu scene, each part played through the player's commands, then a few of the rules they rest on.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -41,7 +41,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M1_FirstRunSplashesToWhatsNew_LaterRunToMainMenuAndParade_FromGameSkipsSplash()
+		public void FirstRunSplashesToWhatsNew_LaterRunToMainMenuAndParade_FromGameSkipsSplash()
 		{
 			using (Play p = new Play("Menu"))
 			{
@@ -81,7 +81,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M2_TogglesAreSaved_MusicFadesAndPlays_VibrationOnlyOnPlatform2()
+		public void TogglesAreSaved_MusicFadesAndPlays_VibrationOnlyOnPlatform2()
 		{
 			using (Play p = new Play("Menu", "pf_fromGame=1"))
 			{
@@ -108,7 +108,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M3_ClearPrefsShowsResetCompleteAndRewritesDefaults_LoadResetMenuClearsIt()
+		public void ClearPrefsShowsResetCompleteAndRewritesDefaults_LoadResetMenuClearsIt()
 		{
 			using Play p = new Play("Menu", "pf_fromGame=1", "pf_highScore=120", "pf_sfxState=0", "pf_musState=0", "pf_fvoiceState=1");
 			p.Do("wait 0.5", "tap btn_OpenFeint", "tap Apple", "tap btn_LoadResetMenu", "tap btn_ClearPrefs", "tap Apple");
@@ -128,7 +128,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M4_FruitSpeaks_FirstTapOfEachAdds15ToTheAchievement_NothingCountsWithVoiceOff()
+		public void FruitSpeaks_FirstTapOfEachAdds15ToTheAchievement_NothingCountsWithVoiceOff()
 		{
 			using Play p = new Play("Menu", "pf_fromGame=1");
 			p.Do("wait 0.5", "tap btn_OpenFeint");
@@ -147,7 +147,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M5_VotesAreLoggedAndDismissWhatsNew_BackButtonTapDismissesToo()
+		public void VotesAreLoggedAndDismissWhatsNew_BackButtonTapDismissesToo()
 		{
 			using Play p = new Play("Menu");
 			p.Do("wait 14.5");
@@ -164,7 +164,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M6_SubmenusMoveTitlesAndStopTheParade_BackRestartsIt_TutorialAchievement()
+		public void SubmenusMoveTitlesAndStopTheParade_BackRestartsIt_TutorialAchievement()
 		{
 			using Play p = new Play("Menu", "pf_fromGame=1");
 			p.Do("wait 1.5", "tap btn_OpenFeint");
@@ -186,7 +186,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M7_AboutLinksAndYouTubeOpenTheirUrls_YouTubeAchievement()
+		public void AboutLinksAndYouTubeOpenTheirUrls_YouTubeAchievement()
 		{
 			using Play p = new Play("Menu", "pf_fromGame=1");
 			p.Do("wait 0.5", "tap btn_OpenFeint", "tap btn_LaunchYouTube");
@@ -202,7 +202,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M8_OpenFeintFirstTapInitialisesThenOpensTheDashboard()
+		public void OpenFeintFirstTapInitialisesThenOpensTheDashboard()
 		{
 			using Play p = new Play("Menu", "pf_fromGame=1");
 			p.Do("wait 0.5", "tap btn_OpenFeint");
@@ -217,7 +217,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M9_GameCenterSignsInAndShowsTheAlias_ThenAchievements()
+		public void GameCenterSignsInAndShowsTheAlias_ThenAchievements()
 		{
 			Environment.SetEnvironmentVariable("PLAYER_ALIAS", "Kim");
 			try
@@ -235,7 +235,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M10_SavedHighScoreAndLevelShowInTheSplats()
+		public void SavedHighScoreAndLevelShowInTheSplats()
 		{
 			using Play p = new Play("Menu", "pf_fromGame=1", "pf_highScore=120", "pf_highLevel=4");
 			Assert.True(p.Saw("text menuScoreTxt: 120") && p.Saw("text menuLvlTxt: 4"));
@@ -244,7 +244,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M11_PlayRollsTheOrangeFadesMusicStopsParadeAndLoadsTheMode()
+		public void PlayRollsTheOrangeFadesMusicStopsParadeAndLoadsTheMode()
 		{
 			foreach (string mode in new[] { "Classic", "BalloonPop" })
 			{
@@ -261,7 +261,7 @@ namespace Tests
 			}
 		}
 
-		// ---------------------------------------------------------------- rules the jobs rest on
+		// ---------------------------------------------------------------- rules the tests above rest on
 
 		[Fact]
 		public void SavedOptionsOff_NoMusicSilentMenuAndTheSplashGoesOnWithoutTheOrange()

@@ -15,7 +15,7 @@ namespace Tests
 		public readonly List<string> Lines = new List<string>();
 		readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 
-		/// <summary>prefs: lines "key=int" written before the start, as an earlier run would have left them.</summary>
+		/// <summary>savedPrefs: lines "key=int" written before the start, as an earlier run would have left them.</summary>
 		public Play(string scene, params string[] savedPrefs)
 		{
 			Environment.SetEnvironmentVariable("UNITY_PREFS", prefs);

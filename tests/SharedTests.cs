@@ -1,4 +1,4 @@
-// The shared parts' jobs (U1-U4 of JOBS.md): XML node helpers, render queue sorter, settings object, iPhone analytics binding.
+// The shared parts: XML node helpers, render queue sorter, settings object, iPhone analytics binding.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -16,7 +16,7 @@ namespace Tests
 	public class SharedTests
 	{
 		[Fact]
-		public void U1_VerySimpleXmlBuildsAndReadsNodes()
+		public void VerySimpleXmlBuildsAndReadsNodes()
 		{
 			Assert.Equal("\t", VerySimpleXml.Indent(0));
 			Assert.Equal("\t\t\t", VerySimpleXml.Indent(3));
@@ -28,7 +28,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void U2_RenderQueueSorterAppliesItsQueuesOnce()
+		public void RenderQueueSorterAppliesItsQueuesOnce()
 		{
 			using Play p = new Play("Menu", "pf_fromGame=1");
 			// The flag is static: another scene in this process may have set it, so start from a fresh run's value.
@@ -49,7 +49,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void U3_SettingsTakeScreenAndPlatform_AnalyticsSessionEndsOnPauseAndQuit()
+		public void SettingsTakeScreenAndPlatform_AnalyticsSessionEndsOnPauseAndQuit()
 		{
 			string[] keys = { "UNITY_SCREEN_WIDTH", "UNITY_SCREEN_HEIGHT", "UNITY_PLATFORM", "UNITY_DEVICE_MODEL" };
 			string[] values = { "1025", "769", "IPhonePlayer", "iPad" };
@@ -92,7 +92,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void U3_GameAndAdLinksTakeTheBodyOfTheUrl_OrFallBackOnError()
+		public void GameAndAdLinksTakeTheBodyOfTheUrl_OrFallBackOnError()
 		{
 			using Play p = new Play("Menu", "pf_fromGame=1");
 			int port = FreePort();
@@ -128,7 +128,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void U4_FlurryBindingDoesNothingOffIPhone()
+		public void FlurryBindingDoesNothingOffIPhone()
 		{
 			using Play p = new Play("Menu", "pf_fromGame=1");
 			p.Do("wait 0.2");
