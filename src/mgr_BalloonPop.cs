@@ -402,8 +402,8 @@ public class mgr_BalloonPop : MonoBehaviour {
 			curriconGO.transform.parent = ballooonIconHUD.transform;
 			
 			//1st row
-			if(i >= 10){
-				if(i % 10 == 0){
+			if(i >= maxBalloonsInIconRow){
+				if(i % maxBalloonsInIconRow == 0){
 					iconHUDPos.x = -5;
 					iconRow++;
 				}				
@@ -622,10 +622,9 @@ public class mgr_BalloonPop : MonoBehaviour {
 	}
 	
 	private void BalloonIconOutroFinish(object completionObj){
-		Hashtable supTable = completionObj as Hashtable;
-		GameObject obj = supTable["gameObject"] as GameObject;
-		Vector3 pos = new Vector3(0,25,0);
-		obj.transform.localPosition = pos;
+		Hashtable completionParams = completionObj as Hashtable;
+		GameObject obj = completionParams["gameObject"] as GameObject;
+		obj.transform.localPosition = new Vector3(0,25,0);
 		BalloonIcon icon = obj.GetComponent<BalloonIcon>();
 		icon.gameObject.GetComponent<PackedSprite>().PlayAnim(0);
 		obj.active = false;
@@ -874,18 +873,18 @@ public class mgr_BalloonPop : MonoBehaviour {
 	
 	private void SetInputZones(){
 		//scaled to ride above ads
-		float screenWidthThird = mgr_Settings.s_Instance.screenWidth * 0.5f;
-		float screenHeightThird = mgr_Settings.s_Instance.screenHeight * 0.25f;
+		float halfScreenWidth = mgr_Settings.s_Instance.screenWidth * 0.5f;
+		float inputHeight = mgr_Settings.s_Instance.screenHeight * 0.25f;
 		
 		// With screenWidthHalf equal to half the width, this centres the zone horizontally: x =
 		// w/2 - w/4 = w/4. The zone covers the lowest quarter of the screen, since touch y starts
 		// at the bottom.
-		float screenWidthThirdCentered = screenWidthThird - mgr_Settings.s_Instance.screenWidthHalf/2f;
+		float inputLeft = halfScreenWidth - mgr_Settings.s_Instance.screenWidthHalf/2f;
 		
-		flickZone.x = screenWidthThirdCentered;						
+		flickZone.x = inputLeft;						
 		flickZone.y = 0;						
-		flickZone.width = screenWidthThird;						
-		flickZone.height = screenHeightThird;
+		flickZone.width = halfScreenWidth;						
+		flickZone.height = inputHeight;
 		
 		// Returns 0 for widths up to 320 and 2 for anything larger. Both branches above 320 give
 		// 2.

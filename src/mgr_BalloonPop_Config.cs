@@ -183,56 +183,56 @@ public class mgr_BalloonPop_Config : MonoBehaviour
 					case (Mode_BalloonPop_Fruit.Type.Apple):
 					{
 						g = Instantiate(appleBalloonPrefab) as GameObject;
-						g.transform.position += new Vector3(0, (float)yOffset, 0);
+						g.transform.position += new Vector3(0, yOffset, 0);
 						break;
 					}
 
 					case (Mode_BalloonPop_Fruit.Type.Banana):
 					{
 						g = Instantiate(bananaBalloonPrefab) as GameObject;
-						g.transform.position += new Vector3(0, (float)yOffset, 0);
+						g.transform.position += new Vector3(0, yOffset, 0);
 						break;
 					}
 
 					case (Mode_BalloonPop_Fruit.Type.Cantaloupe):
 					{
 						g = Instantiate(cantaloupeBalloonPrefab) as GameObject;
-						g.transform.position += new Vector3(0, (float)yOffset, 0);
+						g.transform.position += new Vector3(0, yOffset, 0);
 						break;
 					}
 
 					case (Mode_BalloonPop_Fruit.Type.Figglecorn):
 					{
 						g = Instantiate(figglecornBalloonPrefab) as GameObject;
-						g.transform.position += new Vector3(0, (float)yOffset, 0);
+						g.transform.position += new Vector3(0, yOffset, 0);
 						break;
 					}
 					
 					case (Mode_BalloonPop_Fruit.Type.Holiday):
 					{
 						g = Instantiate(holidayBalloonPrefab) as GameObject;
-						g.transform.position += new Vector3(0, (float)yOffset, 0);
+						g.transform.position += new Vector3(0, yOffset, 0);
 						break;
 					}
 
 					case (Mode_BalloonPop_Fruit.Type.Pineapple):
 					{
 						g = Instantiate(pineappleBalloonPrefab) as GameObject;
-						g.transform.position += new Vector3(0, (float)yOffset, 0);
+						g.transform.position += new Vector3(0, yOffset, 0);
 						break;
 					}
 
 					case (Mode_BalloonPop_Fruit.Type.Strawberry):
 					{
 						g = Instantiate(strawberryBalloonPrefab) as GameObject;
-						g.transform.position += new Vector3(0, (float)yOffset, 0);
+						g.transform.position += new Vector3(0, yOffset, 0);
 						break;
 					}
 
 					case (Mode_BalloonPop_Fruit.Type.Tomato):
 					{
 						g = Instantiate(tomatoBalloonPrefab) as GameObject;
-						g.transform.position += new Vector3(0, (float)yOffset, 0);
+						g.transform.position += new Vector3(0, yOffset, 0);
 						break;
 					}
 
