@@ -254,8 +254,8 @@ public class Orange : MonoBehaviour
 		// just do some random "wowza" stuff, and let that be it
 		if( mgr_Game.s_Instance.isVOActive && !this.audio.isPlaying && (Random.Range(1, rndBlenderEnter) == 1) )
 		{
-			int randomFruit = Random.Range(0, voBlenderEnter.Length);
-			currAudioClip = voBlenderEnter[randomFruit];
+			int randomClip = Random.Range(0, voBlenderEnter.Length);
+			currAudioClip = voBlenderEnter[randomClip];
 			PlayOrangeAudio();
 		}
 	}

@@ -70,11 +70,11 @@ public class ParadeFruit : MonoBehaviour
 		iTween.PunchScale(gameObject, new Vector3(1.1f, 1.1f, 0.0f), 2.0f);
 		
 		// save the tap
-		System.Collections.Generic.Dictionary<string,string> ecardData = new System.Collections.Generic.Dictionary<string, string>();
+		System.Collections.Generic.Dictionary<string,string> eventParams = new System.Collections.Generic.Dictionary<string, string>();
 		// The tap is logged with the fruit's tag, so each parade fruit needs a distinct tag for
 		// the data to be useful.
-		ecardData.Add("Fruit",this.gameObject.tag);
-		FlurryAndroid.logEvent("m_Parade Fruit Touched", ecardData);
+		eventParams.Add("Fruit",this.gameObject.tag);
+		FlurryAndroid.logEvent("m_Parade Fruit Touched", eventParams);
 	}
 
 	void Update()
